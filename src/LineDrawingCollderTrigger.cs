@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// 刚胶变触发器
+/// </summary>
+public class LineDrawingCollderTrigger : MonoBehaviour
+{
+    Collider coll;
+    private void Start()
+    {
+        // Starts as a trigger so the line can be drawn through it, then turns solid once drawing
+        // ends.
+        coll = GetComponent<Collider>();
+        if (coll != null)
+        {
+            coll.isTrigger = true;
+        }
+        DrawLineMode.Instance.RegisterDraw(OnTrigger);
+        DrawLineMode.Instance.RegisterRestart(OnRestart);
+    }
+
+    private void OnTrigger()
+    {
+        if (coll)
+        {
+            coll.isTrigger = false;
+        }
+    }
+    /// <summary>
+    /// Does nothing, so the collider stays solid after a restart.
+    /// </summary>
+    private void OnRestart()
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+public class SkinInfo
+{
+    public int Id;//索引
+    public string SkinName;
+    public string IconName;
+}
