@@ -30,6 +30,7 @@ public class ButtonConstanMove : MonoBehaviour
     [Header("终点")]
     public Vector3 End_B;
     Rigidbody rig;
+    bool orgKinematic;
     /// <summary>
     /// Position 位置
     /// </summary>
@@ -49,6 +50,7 @@ public class ButtonConstanMove : MonoBehaviour
         // Replaces any earlier callback on the button, so only one mover can listen to a given
         // ButtonConstanItem.
         TriggerObj.targetAni = OnTrigger;
+        orgKinematic = rig.isKinematic;
         // Recorded after the rigidbody setup so that Restart returns to the placed position; End_B
         // must be in the same local space.
         Start_A = transform.localPosition;
@@ -120,8 +122,8 @@ public class ButtonConstanMove : MonoBehaviour
                 rig.velocity = v * ForceSize;
                 if (Vector3.Distance(End_B, transform.localPosition) < 0.5f)
                 {
-                    // A one-way move stops being driven here, but the rigidbody keeps whatever
-                    // velocity it last had.
+                    // A one-way move stops here.
+                    rig.velocity = Vector3.zero;
                     index = 2;
                 }
             }
@@ -136,12 +138,15 @@ public class ButtonConstanMove : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets only the pose. IsAwakeMove, velocity and isKinematic are left as they are, so the
-    /// object can start moving again right away.
+    /// Resets the pose and waits for the button again.
     /// </summary>
     public void Restart()
     {
         index = 0;
+        IsAwakeMove = false;
+        rig.velocity = Vector3.zero;
+        rig.angularVelocity = Vector3.zero;
+        rig.isKinematic = orgKinematic;
         switch (forceMove)
         {
             case ForceMoveType.UpAndDown:

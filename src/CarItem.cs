@@ -119,6 +119,7 @@ public class CarItem : MonoBehaviour
         canMove = false;
         isDie = false;
         isEnd = false;
+        strength = 1800;
         wheelForward.motorTorque = 0;
         wheelBack.motorTorque = 0;
         transform.localEulerAngles = Vector3.zero;
@@ -223,8 +224,8 @@ public class CarItem : MonoBehaviour
 
     public void OnSpeedChange(float speed)
     {
-        // Adds a push along the car's facing and raises the torque by 100 per unit of speed; this
-        // lasts until Awake runs again, since Restart does not reset strength.
+        // Adds a push along the car's facing and raises the torque by 100 per unit of speed until
+        // Restart.
         rig.velocity += speed * transform.forward;
         strength += speed * 100;
     }

@@ -131,6 +131,7 @@ public class DrawLineMode : BaseGameMode
         camera1.gameObject.SetActive(false);
         camera2.gameObject.SetActive(true);
         camera3.gameObject.SetActive(false);
+        camera2.GetComponent<CameraAni>().PlayAni();
     }
 
     private void Update()
@@ -292,6 +293,10 @@ public class DrawLineMode : BaseGameMode
                     currentLine.transform.GetChild(i).GetComponent<Collider>().enabled = true;
                 }
                 lineList.Add(currentLine);
+                if (energyController != null)
+                {
+                    energyController.CostEnergy();
+                }
 
 
                 if (gravity)
@@ -461,8 +466,10 @@ public class DrawLineMode : BaseGameMode
     //清空操作
     void ClearAll()
     {
-        // Only the last line is destroyed; older objects in lineList are just dropped from the
-        // list.
+        foreach (GameObject go in lineList)
+        {
+            Destroy(go);
+        }
         lineList.Clear();
         Destroy(currentLine);
         currentLine = null;
@@ -478,6 +485,7 @@ public class DrawLineMode : BaseGameMode
         camera1.gameObject.SetActive(false);
         camera2.gameObject.SetActive(false);
         camera3.gameObject.SetActive(true);
+        camera3.GetComponent<CameraAni>().PlayAni();
         carItem.gameObject.SetActive(false);
     }
 

@@ -83,11 +83,10 @@ public class EnergyController : IController
     /// <param name="e"></param>
     public void AddEnergy(int e)
     {
-        // Refuses only when already full, so a gain of several can go past EnergyMax (for example
-        // 18 + 5 = 23 with a cap of 20).
+        // A gain stops at EnergyMax.
         if (playerData.curEnergy < PlayerData.EnergyMax)
         {
-            playerData.curEnergy += e;
+            playerData.curEnergy = Mathf.Min(playerData.curEnergy + e, PlayerData.EnergyMax);
             playerData.SaveData();
         }
     }

@@ -26,11 +26,11 @@ public class LineDrawingCollderTrigger : MonoBehaviour
             coll.isTrigger = false;
         }
     }
-    /// <summary>
-    /// Does nothing, so the collider stays solid after a restart.
-    /// </summary>
     private void OnRestart()
     {
-
+        if (coll)
+        {
+            coll.isTrigger = true;
+        }
     }
 }

@@ -100,10 +100,8 @@ public class LineDrawingTrigger : TriggerItem
         if (IsAlterRig && rig != null)
         {
             rig.isKinematic = orgKic;
-            // This restores this object's transform using values taken from the rigidbody's
-            // transform, which match only when both are the same object.
-            transform.eulerAngles = orgAngle;
-            transform.position = orgPos;
+            rig.transform.eulerAngles = orgAngle;
+            rig.transform.position = orgPos;
         }
         if (IsAlterColl && coll != null)
         {

@@ -27,6 +27,9 @@ public class LineShowTriggerItem : MonoBehaviour
     }
     private void OnRestart()
     {
-
+        if (rig)
+        {
+            rig.isKinematic = true;
+        }
     }
 }

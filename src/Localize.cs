@@ -37,6 +37,7 @@ public class Localize : MonoBehaviour
 
     protected void LoadValue()
     {
+        localizeVale = Config.GetLanguague(key);
     }
 
     protected virtual void OnLocalize()

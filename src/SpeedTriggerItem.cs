@@ -4,7 +4,7 @@ public class SpeedTriggerItem : TriggerItem
 {
     public int speed;
     /// <summary>
-    /// Speed applies once per run; no Restart override here resets the flag.
+    /// Speed applies once per run; Restart clears the flag.
     /// </summary>
     bool isTrigger;
     protected override void OnTrigger(CarItem car)
@@ -31,5 +31,10 @@ public class SpeedTriggerItem : TriggerItem
         {
             OnTrigger(partItem.car);
         }
+    }
+    public override void Restart()
+    {
+        base.Restart();
+        isTrigger = false;
     }
 }

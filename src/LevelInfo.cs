@@ -1,0 +1,5 @@
+public class LevelInfo
+{
+    public int Id;
+    public string SceneName;
+}

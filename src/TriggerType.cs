@@ -1,0 +1,6 @@
+public enum TriggerType
+{
+    None,
+    Button,
+    Shuttle,
+}

@@ -1,0 +1,14 @@
+using System;
+
+public class Utils
+{
+    public static long GetTimeStamp()
+    {
+        return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    }
+
+    public static TimeSpan GetTimeSpan2(long stamp)
+    {
+        return DateTimeOffset.UtcNow - DateTimeOffset.FromUnixTimeSeconds(stamp);
+    }
+}

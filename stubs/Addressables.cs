@@ -1,0 +1,148 @@
+// Stand-in for Addressables (UnityEngine.AddressableAssets): scene loads that EngineHost advances over five frames, then builds the scene the host registered under that name.
+using System;
+using System.Collections.Generic;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.ResourceManagement.ResourceProviders;
+
+namespace UnityEngine.ResourceManagement.ResourceProviders
+{
+    public struct SceneInstance
+    {
+    }
+}
+
+namespace UnityEngine.ResourceManagement.AsyncOperations
+{
+    public enum AsyncOperationStatus
+    {
+        None,
+        Succeeded,
+        Failed,
+    }
+
+    internal sealed class AsyncOperation<TObject>
+    {
+        internal string key;
+        internal int frames;
+        internal float percent;
+        internal bool done;
+        internal TObject result;
+        internal AsyncOperationStatus status;
+        internal Action<AsyncOperationHandle<TObject>> completed;
+
+        internal void Finish(AsyncOperationStatus finalStatus)
+        {
+            percent = 1f;
+            done = true;
+            status = finalStatus;
+            Action<AsyncOperationHandle<TObject>> callbacks = completed;
+            completed = null;
+            try
+            {
+                callbacks?.Invoke(new AsyncOperationHandle<TObject>(this));
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
+        }
+    }
+
+    public struct AsyncOperationHandle<TObject>
+    {
+        private readonly AsyncOperation<TObject> op;
+
+        internal AsyncOperationHandle(AsyncOperation<TObject> op)
+        {
+            this.op = op;
+        }
+
+        public float PercentComplete => op == null ? 0f : op.percent;
+        public bool IsDone => op != null && op.done;
+        public TObject Result => op == null ? default : op.result;
+        public AsyncOperationStatus Status => op == null ? AsyncOperationStatus.None : op.status;
+
+        // Kept on the shared operation, since the handle is a copied struct; added after completion it runs at once.
+        public event Action<AsyncOperationHandle<TObject>> Completed
+        {
+            add
+            {
+                if (op == null)
+                {
+                    return;
+                }
+                if (op.done)
+                {
+                    value(this);
+                }
+                else
+                {
+                    op.completed += value;
+                }
+            }
+            remove
+            {
+                if (op != null)
+                {
+                    op.completed -= value;
+                }
+            }
+        }
+    }
+}
+
+namespace UnityEngine.AddressableAssets
+{
+    public static class Addressables
+    {
+        private const int LoadFrames = 5;
+        private static readonly List<AsyncOperation<SceneInstance>> loads = new List<AsyncOperation<SceneInstance>>();
+
+        public static AsyncOperationHandle<SceneInstance> LoadSceneAsync(string key)
+        {
+            var op = new AsyncOperation<SceneInstance> { key = key };
+            if (!EngineHost.HasScene(key))
+            {
+                Debug.LogError("Addressables: no scene registered as " + key);
+            }
+            loads.Add(op);
+            return new AsyncOperationHandle<SceneInstance>(op);
+        }
+
+        // One load at a time; an unknown scene fails at its turn without touching the world.
+        internal static void Advance()
+        {
+            if (loads.Count == 0)
+            {
+                return;
+            }
+            AsyncOperation<SceneInstance> op = loads[0];
+            if (!EngineHost.HasScene(op.key))
+            {
+                loads.RemoveAt(0);
+                op.Finish(AsyncOperationStatus.Failed);
+                return;
+            }
+            op.frames++;
+            op.percent = Math.Min(1f, op.frames / (float)LoadFrames);
+            if (op.frames < LoadFrames)
+            {
+                return;
+            }
+            loads.RemoveAt(0);
+            AsyncOperationStatus status = AsyncOperationStatus.Succeeded;
+            try
+            {
+                EngineHost.LoadScene(op.key);
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+                status = AsyncOperationStatus.Failed;
+            }
+            op.Finish(status);
+        }
+
+        internal static void Clear() => loads.Clear();
+    }
+}
