@@ -50,9 +50,7 @@ public static class GameScenes
     {
         GameObject go = new GameObject(name);
         go.AddComponent<CanvasGroup>();
-        T panel = go.AddComponent<T>();
-        EngineHost.RegisterPrefab("UI/" + name, go);
-        return panel;
+        return go.AddComponent<T>();
     }
 
     private static void RegisterPanels()
@@ -94,6 +92,10 @@ public static class GameScenes
         notify.rectMove = Child(notify.gameObject, "Move").GetComponent<RectTransform>();
         notify.bg = Child(notify.rectMove.gameObject, "Bg").GetComponent<RectTransform>();
         notify.NotifyText = Add<Text>(notify.rectMove.gameObject, "NotifyText");
+        foreach (UIBase ui in new UIBase[] { loading, main, share, sceneLoading, cheat, notify })
+        {
+            EngineHost.RegisterPrefab("UI/" + ui.name, ui.gameObject);
+        }
     }
 
     private static T Item<T>(List<TriggerItem> items, string name, Vector3 pos) where T : Component
@@ -160,6 +162,7 @@ public static class GameScenes
         for (int i = 0; i < 3; i++)
         {
             cams[i] = Add<CinemachineVirtualCamera>(null, "Camera" + (i + 1), i == 0);
+            cams[i].m_Lens.FieldOfView = 50;
             if (i > 0)
             {
                 cams[i].gameObject.AddComponent<CameraAni>();
@@ -193,8 +196,11 @@ public static class GameScenes
         trap.collisionWtihLine = true;
         trap.restartDelay = 0.5f;
         Item<LineDrawingCollderTrigger>(items, "Gate", new Vector3(0, 1, 2));
-        LineDrawingTrigger plank = Item<LineDrawingTrigger>(items, "Plank", new Vector3(0, 2, 2));
-        plank.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        LineDrawingTrigger plank = Item<LineDrawingTrigger>(items, "Plank", new Vector3(0, 2, 1));
+        plank.GetComponent<BoxCollider>().isTrigger = true;
+        plank.rig = Child(null, "PlankBody").AddComponent<Rigidbody>();
+        plank.rig.isKinematic = true;
+        plank.rig.transform.position = new Vector3(0, 2, 2);
         plank.IsAlterRig = true;
         plank.IsAlterColl = true;
         Item<LineShowTriggerItem>(items, "Ball", new Vector3(0, 3, 3)).gameObject.AddComponent<Rigidbody>();

@@ -461,9 +461,25 @@ namespace UnityEngine
     // Moved by EngineHost each frame: position by velocity, angles by angularVelocity (rad/s); no gravity or collisions.
     public class Rigidbody : Component
     {
+        private bool kinematic;
+
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public bool isKinematic { get; set; }
+
+        // A body made kinematic loses its velocity.
+        public bool isKinematic
+        {
+            get => kinematic;
+            set
+            {
+                kinematic = value;
+                if (value)
+                {
+                    velocity = angularVelocity = Vector3.zero;
+                }
+            }
+        }
+
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
         public Vector3 centerOfMass { get; set; }
