@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Console start: does the Unity player's part (scenes, frames, input, contacts) and reads commands.
@@ -17,7 +18,17 @@ public static class Program
         EngineHost.Start();
         GameScenes.Register();
         GameScenes.Boot();
-        EngineHost.Run(2f);
+        string last = null;
+        for (int i = 0; i < 100; i++)
+        {
+            EngineHost.Frame();
+            string state = Panel("UIPanelLoading", "TextP") + ", " + Panel("UIPanelSceneLoading", "TextLoading");
+            if (state != last)
+            {
+                Console.WriteLine(state);
+                last = state;
+            }
+        }
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -27,6 +38,12 @@ public static class Program
             }
         }
         EngineHost.Quit();
+    }
+
+    private static string Panel(string name, string text)
+    {
+        GameObject panel = GameObject.Find(name);
+        return name + (panel ? " " + GameObject.Find(text).GetComponent<Text>().text : " hidden");
     }
 
     private static float F(string s)

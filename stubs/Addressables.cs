@@ -13,28 +13,18 @@ namespace UnityEngine.ResourceManagement.ResourceProviders
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
-    public enum AsyncOperationStatus
-    {
-        None,
-        Succeeded,
-        Failed,
-    }
-
     internal sealed class AsyncOperation<TObject>
     {
         internal string key;
         internal int frames;
         internal float percent;
         internal bool done;
-        internal TObject result;
-        internal AsyncOperationStatus status;
         internal Action<AsyncOperationHandle<TObject>> completed;
 
-        internal void Finish(AsyncOperationStatus finalStatus)
+        internal void Finish()
         {
             percent = 1f;
             done = true;
-            status = finalStatus;
             Action<AsyncOperationHandle<TObject>> callbacks = completed;
             completed = null;
             try
@@ -58,9 +48,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         }
 
         public float PercentComplete => op == null ? 0f : op.percent;
-        public bool IsDone => op != null && op.done;
-        public TObject Result => op == null ? default : op.result;
-        public AsyncOperationStatus Status => op == null ? AsyncOperationStatus.None : op.status;
 
         // Kept on the shared operation, since the handle is a copied struct; added after completion it runs at once.
         public event Action<AsyncOperationHandle<TObject>> Completed
@@ -120,7 +107,7 @@ namespace UnityEngine.AddressableAssets
             if (!EngineHost.HasScene(op.key))
             {
                 loads.RemoveAt(0);
-                op.Finish(AsyncOperationStatus.Failed);
+                op.Finish();
                 return;
             }
             op.frames++;
@@ -130,7 +117,6 @@ namespace UnityEngine.AddressableAssets
                 return;
             }
             loads.RemoveAt(0);
-            AsyncOperationStatus status = AsyncOperationStatus.Succeeded;
             try
             {
                 EngineHost.LoadScene(op.key);
@@ -138,9 +124,8 @@ namespace UnityEngine.AddressableAssets
             catch (Exception e)
             {
                 Debug.LogError(e);
-                status = AsyncOperationStatus.Failed;
             }
-            op.Finish(status);
+            op.Finish();
         }
 
         internal static void Clear() => loads.Clear();

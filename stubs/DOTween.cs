@@ -11,25 +11,13 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset,
         Linear,
-        InQuad,
-        OutQuad,
-        InOutQuad,
-        InCubic,
-        OutCubic,
-        InOutCubic,
-        InBack,
         OutBack,
-        InOutBack,
-        OutBounce,
     }
 
     public enum RotateMode
     {
         Fast,
-        FastBeyond360,
-        WorldAxisAdd,
         LocalAxisAdd,
     }
 
@@ -40,7 +28,7 @@ namespace DG.Tweening
         internal double elapsed;
         internal Action<float> apply;
         internal TweenCallback onComplete;
-        internal Ease ease = Ease.OutQuad;
+        internal Ease ease = Ease.Linear;
         internal bool finished;
     }
 
@@ -155,9 +143,7 @@ namespace DG.Tweening
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             Vector3 from = target.localEulerAngles;
-            Vector3 to = mode == RotateMode.Fast
-                ? from + new Vector3(Mathf.DeltaAngle(from.x, endValue.x), Mathf.DeltaAngle(from.y, endValue.y), Mathf.DeltaAngle(from.z, endValue.z))
-                : mode == RotateMode.FastBeyond360 ? endValue : from + endValue;
+            Vector3 to = mode == RotateMode.LocalAxisAdd ? from + endValue : endValue;
             return DOTween.Add(target, duration, t => target.localEulerAngles = from + (to - from) * t);
         }
 

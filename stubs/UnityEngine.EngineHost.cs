@@ -39,11 +39,8 @@ namespace UnityEngine
         private sealed class Routine
         {
             public MonoBehaviour owner;
-            public Stack<IEnumerator> stack = new Stack<IEnumerator>();
-            public Coroutine handle = new Coroutine();
+            public IEnumerator routine;
             public int frame;
-            public double time;
-            public Coroutine wait;
         }
 
         public static float Step { get; set; } = 0.02f;
@@ -62,7 +59,6 @@ namespace UnityEngine
             frame++;
             now += Step;
             Time.deltaTime = Step;
-            Time.fixedDeltaTime = Step;
             Time.time = (float)now;
             EventSystem es = EventSystem.current;
             BaseInputModule module = es ? es.currentInputModule : null;
@@ -314,79 +310,45 @@ namespace UnityEngine
             }
         }
 
+        // Each yield resumes the routine next frame; a destroyed owner ends it.
         private static void RunRoutines()
         {
             foreach (Routine r in routines.ToArray())
             {
-                if (r.handle.done)
-                {
-                    continue;
-                }
                 if (r.owner.destroyed)
                 {
-                    r.handle.done = true;
                     routines.Remove(r);
                 }
-                else if (frame >= r.frame && now + Eps >= r.time && (r.wait == null || r.wait.done))
+                else if (frame > r.frame)
                 {
                     Resume(r);
                 }
             }
         }
 
-        // Runs the routine to its next yield: a nested IEnumerator runs at once, anything else resumes next frame at the earliest.
         private static void Resume(Routine r)
         {
-            while (r.stack.Count > 0)
+            r.frame = frame;
+            try
             {
-                IEnumerator e = r.stack.Peek();
-                bool more;
-                try
+                if (r.routine.MoveNext())
                 {
-                    more = e.MoveNext();
+                    return;
                 }
-                catch (Exception ex)
-                {
-                    Debug.LogError(ex);
-                    r.stack.Clear();
-                    break;
-                }
-                if (!more)
-                {
-                    r.stack.Pop();
-                    continue;
-                }
-                object yielded = e.Current;
-                if (yielded is IEnumerator nested)
-                {
-                    r.stack.Push(nested);
-                    continue;
-                }
-                r.frame = frame + 1;
-                r.time = yielded is WaitForSeconds w ? now + w.seconds : 0;
-                r.wait = yielded as Coroutine;
-                return;
             }
-            r.handle.done = true;
+            catch (Exception ex)
+            {
+                Debug.LogError(ex);
+            }
             routines.Remove(r);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var r = new Routine { owner = owner };
-            r.stack.Push(routine);
+            var r = new Routine { owner = owner, routine = routine };
             routines.Add(r);
             Resume(r);
-            return r.handle;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Routine r in routines.FindAll(r => r.owner == owner))
-            {
-                r.handle.done = true;
-                routines.Remove(r);
-            }
+            return new Coroutine();
         }
 
         internal static void AddInvoke(MonoBehaviour target, string methodName, float delay)
@@ -398,16 +360,6 @@ namespace UnityEngine
                 return;
             }
             invokes.Add(new Invocation { target = target, method = m, due = now + delay });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string methodName)
-        {
-            invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (methodName == null || i.method.Name == methodName));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string methodName)
-        {
-            return invokes.Exists(i => ReferenceEquals(i.target, target) && (methodName == null || i.method.Name == methodName));
         }
 
         // argc -1: a method with no parameter or one.

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
@@ -38,7 +37,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => EngineHost.Destroy(obj);
         public static Object Instantiate(Object original) => Clone(original);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -343,12 +341,6 @@ namespace UnityEngine
             set => eulerAngles = value.eulerAngles;
         }
 
-        public Quaternion localRotation
-        {
-            get => Quaternion.Euler(localEuler);
-            set => localEuler = value.eulerAngles;
-        }
-
         public Vector3 localScale
         {
             get => scale;
@@ -405,12 +397,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
-        public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
-        public bool IsInvoking() => EngineHost.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -423,7 +410,6 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
     }
 
     public class SphereCollider : Collider
@@ -545,7 +531,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class TextMesh : Component
@@ -650,21 +635,10 @@ namespace UnityEngine
 
     public sealed class Coroutine
     {
-        internal bool done;
     }
 
     public sealed class WaitForEndOfFrame
     {
-    }
-
-    public sealed class WaitForSeconds
-    {
-        internal readonly float seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -676,11 +650,6 @@ namespace UnityEngine
         {
             this.header = header;
         }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
     }
 
     public struct Touch
@@ -696,7 +665,6 @@ namespace UnityEngine
         internal static bool held;
 
         public static Vector3 mousePosition { get; internal set; }
-        public static int touchCount => held || down || up ? 1 : 0;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
@@ -713,7 +681,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
     }
 
     public static class Debug
@@ -731,13 +698,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => values.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetString(string key, string value) => values[key] = value ?? "";
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
-        }
-
-        public static void SetInt(string key, int value) => values[key] = value.ToString(CultureInfo.InvariantCulture);
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
