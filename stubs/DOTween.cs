@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): tweens that EngineHost advances each frame, moving their values linearly (the ease is only recorded) and completing once.
+// Stand-in for DOTween (DG.Tweening): tweens that EngineHost advances each frame, moving their values linearly (the ease is ignored) and completing once.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,7 +28,6 @@ namespace DG.Tweening
         internal double elapsed;
         internal Action<float> apply;
         internal TweenCallback onComplete;
-        internal Ease ease = Ease.Linear;
         internal bool finished;
     }
 
@@ -127,7 +126,6 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            t.ease = ease;
             return t;
         }
 
