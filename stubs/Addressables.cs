@@ -67,12 +67,9 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
                     op.completed += value;
                 }
             }
+            // C# needs both accessors; nothing removes a handler.
             remove
             {
-                if (op != null)
-                {
-                    op.completed -= value;
-                }
             }
         }
     }

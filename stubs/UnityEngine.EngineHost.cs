@@ -59,7 +59,6 @@ namespace UnityEngine
             frame++;
             now += Step;
             Time.deltaTime = Step;
-            Time.time = (float)now;
             EventSystem es = EventSystem.current;
             BaseInputModule module = es ? es.currentInputModule : null;
             if (module && IsLive(module))
@@ -180,7 +179,6 @@ namespace UnityEngine
             pointerOverUI = null;
             now = 0;
             frame = 0;
-            Time.time = 0;
             Time.deltaTime = 0;
             EventSystem.current = null;
             PlayerPrefs.values.Clear();
@@ -205,20 +203,10 @@ namespace UnityEngine
 
         internal static GameObject Find(string name) => objects.Find(go => !go.destroyed && go.activeInHierarchy && go.name == name);
 
-        internal static T FirstLive<T>() where T : Component
-        {
-            foreach (Component c in live)
-            {
-                if (c is T found && IsLive(c))
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
+        internal static IEnumerable<T> Live<T>() where T : Component => live.OfType<T>().Where(IsLive);
+        internal static T FirstLive<T>() where T : Component => Live<T>().FirstOrDefault();
 
-        private static bool Enabled(Component c) => !(c is Behaviour b) || b.enabled;
-        private static bool IsLive(Component c) => !c.destroyed && c.go.activeInHierarchy && Enabled(c);
+        private static bool IsLive(Component c) => !c.destroyed && c.go.activeInHierarchy;
 
         private static void MakeAsset(GameObject go)
         {

@@ -35,9 +35,7 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public Vector2 position { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
     public struct RaycastResult
@@ -55,7 +53,7 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
 
-        // Calls functor on each active, enabled component of target that implements T; a handler that passes
+        // Calls functor on each active component of target that implements T; a handler that passes
         // the same event back to its own object is not called again.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
@@ -69,7 +67,7 @@ namespace UnityEngine.EventSystems
             {
                 foreach (T handler in target.GetComponents<T>())
                 {
-                    if (handler is Behaviour b && (!b || !b.enabled || !b.gameObject.activeInHierarchy))
+                    if (handler is Behaviour b && (!b || !b.gameObject.activeInHierarchy))
                     {
                         continue;
                     }
@@ -137,21 +135,18 @@ namespace UnityEngine.EventSystems
             GameObject over = EngineHost.PointerOverUI;
             var data = new PointerEventData(EventSystem.current)
             {
-                position = Input.mousePosition,
                 pointerCurrentRaycast = new RaycastResult { gameObject = over },
             };
             ProcessMove(data);
             if (down)
             {
                 pressed = over;
-                data.pointerPress = over;
                 ExecuteEvents.Execute(over, data, ExecuteEvents.pointerDownHandler);
             }
             if (up)
             {
                 GameObject target = pressed;
                 pressed = null;
-                data.pointerPress = target;
                 ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
                 if (target && target == over)
                 {

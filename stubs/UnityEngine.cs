@@ -163,10 +163,6 @@ namespace UnityEngine
         internal bool kept;
         internal bool asset;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -215,8 +211,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
-
         public T[] GetComponents<T>()
         {
             var found = new List<T>();
@@ -262,9 +256,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
     }
 
     // World position = parent's world position + local position; world angles likewise (parent rotation and scale are ignored).
@@ -282,7 +274,6 @@ namespace UnityEngine
 
         public Transform parent
         {
-            get => parentT;
             set => SetParent(value);
         }
 
@@ -378,20 +369,6 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        private bool isEnabled = true;
-
-        public bool enabled
-        {
-            get => isEnabled;
-            set
-            {
-                if (isEnabled != value)
-                {
-                    isEnabled = value;
-                    EngineHost.RefreshComponent(this);
-                }
-            }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -401,20 +378,58 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
+    // Raycasts see boxes and spheres at their transform's position and scale, unrotated.
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
+
+        internal virtual float RayDistance(Ray ray) => float.PositiveInfinity;
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
+
+        internal override float RayDistance(Ray ray)
+        {
+            Vector3 o = ray.origin - transform.position, d = ray.direction, s = transform.localScale;
+            float near = 0f, far = float.PositiveInfinity;
+            Slab(o.x, d.x, size.x * s.x, ref near, ref far);
+            Slab(o.y, d.y, size.y * s.y, ref near, ref far);
+            Slab(o.z, d.z, size.z * s.z, ref near, ref far);
+            return near <= far ? near : float.PositiveInfinity;
+        }
+
+        private static void Slab(float origin, float direction, float size, ref float near, ref float far)
+        {
+            float half = Math.Abs(size) / 2f;
+            if (Math.Abs(direction) < 1e-6f)
+            {
+                near = Math.Abs(origin) <= half ? near : float.PositiveInfinity;
+                return;
+            }
+            float a = (-half - origin) / direction, b = (half - origin) / direction;
+            near = Math.Max(near, Math.Min(a, b));
+            far = Math.Min(far, Math.Max(a, b));
+        }
     }
 
     public class SphereCollider : Collider
     {
         public float radius { get; set; } = 0.5f;
+
+        internal override float RayDistance(Ray ray)
+        {
+            Vector3 c = transform.position - ray.origin, d = ray.direction, s = transform.localScale;
+            float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            float along = c.x * d.x + c.y * d.y + c.z * d.z, gap = r * r - (c.sqrMagnitude - along * along);
+            if (gap < 0f || along + (float)Math.Sqrt(gap) < 0f)
+            {
+                return float.PositiveInfinity;
+            }
+            return Math.Max(0f, along - (float)Math.Sqrt(gap));
+        }
     }
 
     public class WheelCollider : Collider
@@ -439,9 +454,6 @@ namespace UnityEngine
         FreezeRotationX = 16,
         FreezeRotationY = 32,
         FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126,
     }
 
     // Moved by EngineHost each frame: position by velocity, angles by angularVelocity (rad/s); no gravity or collisions.
@@ -471,7 +483,7 @@ namespace UnityEngine
         public Vector3 centerOfMass { get; set; }
         public RigidbodyConstraints constraints { get; set; }
 
-        public void AddForce(Vector3 force) => velocity += force / mass;
+        public void AddForce(Vector3 force) => velocity += force * EngineHost.Step / mass;
     }
 
     // Orthographic, looking along +x from its position, 100 pixels a world unit, the screen centre on the camera.
@@ -568,14 +580,11 @@ namespace UnityEngine
     public class Texture : Object
     {
         public int width { get; protected set; }
-        public int height { get; protected set; }
     }
 
     public enum TextureFormat
     {
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
     }
 
     // Nothing is rendered, so ReadPixels and Apply have nothing to copy.
@@ -584,7 +593,6 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
-            this.height = height;
         }
 
         public void ReadPixels(Rect source, int destX, int destY)
@@ -621,15 +629,25 @@ namespace UnityEngine
 
         public GameObject gameObject { get; }
         public Collider collider { get; }
-        public Transform transform => gameObject.transform;
     }
 
     public static class Physics
     {
+        // The nearest enabled collider of a live object along the ray, triggers included.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default;
-            return false;
+            float nearest = float.PositiveInfinity;
+            foreach (Collider c in EngineHost.Live<Collider>())
+            {
+                float distance = c.enabled ? c.RayDistance(ray) : float.PositiveInfinity;
+                if (distance < nearest)
+                {
+                    nearest = distance;
+                    hitInfo.collider = c;
+                }
+            }
+            return hitInfo.collider != null;
         }
     }
 
@@ -644,11 +662,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
@@ -680,7 +695,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
     }
 
     public static class Debug
@@ -754,7 +768,5 @@ namespace UnityEngine.Rendering
     {
         Off,
         On,
-        TwoSided,
-        ShadowsOnly,
     }
 }

@@ -36,6 +36,14 @@ public class JobTests
     }
 
     [Fact]
+    public void StrokeStartedOnAButtonBeginsWhereTheFingerLeavesIt()
+    {
+        Game.Boot();
+        Game.Swipe(340, 860, 340, 660, null);
+        Assert.InRange(Game.Find("Line").transform.GetChild(0).position.y, -1.7f, -1.5f);
+    }
+
+    [Fact]
     public void KeptLineCostsEnergyAndLowEnergyBlocksTheStroke()
     {
         Game.Boot();
