@@ -1,8 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine): plain objects, components and transforms; life cycle and input driven by EngineHost; no physics or rendering.
+// Stand-in for the Unity engine (UnityEngine): plain objects, components and transforms; life cycle and input driven by EngineHost; raycasts, but no other physics and no rendering.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
@@ -424,11 +425,8 @@ namespace UnityEngine
             Vector3 c = transform.position - ray.origin, d = ray.direction, s = transform.localScale;
             float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
             float along = c.x * d.x + c.y * d.y + c.z * d.z, gap = r * r - (c.sqrMagnitude - along * along);
-            if (gap < 0f || along + (float)Math.Sqrt(gap) < 0f)
-            {
-                return float.PositiveInfinity;
-            }
-            return Math.Max(0f, along - (float)Math.Sqrt(gap));
+            float half = gap < 0f ? -1f : (float)Math.Sqrt(gap);
+            return half < 0f || along + half < 0f ? float.PositiveInfinity : Math.Max(0f, along - half);
         }
     }
 
@@ -638,9 +636,9 @@ namespace UnityEngine
         {
             hitInfo = default;
             float nearest = float.PositiveInfinity;
-            foreach (Collider c in EngineHost.Live<Collider>())
+            foreach (Collider c in EngineHost.Live<Collider>().Where(c => c.enabled))
             {
-                float distance = c.enabled ? c.RayDistance(ray) : float.PositiveInfinity;
+                float distance = c.RayDistance(ray);
                 if (distance < nearest)
                 {
                     nearest = distance;
