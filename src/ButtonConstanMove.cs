@@ -99,9 +99,8 @@ public class ButtonConstanMove : MonoBehaviour
             if (index == 0)
             {
                 rig.velocity = v * ForceSize;
-                // Arrival counts within 0.5 units, so with a large ForceSize one frame's step can
-                // pass the end point and never switch direction.
-                if (Vector3.Distance(End_B, transform.localPosition) < 0.5f)
+                // Arrival counts within 0.5 units or once a large step has passed the end point.
+                if (Vector3.Distance(End_B, transform.localPosition) < 0.5f || Vector3.Dot(End_B - transform.localPosition, rig.velocity) < 0)
                 {
                     index = 1;
                 }
@@ -109,7 +108,7 @@ public class ButtonConstanMove : MonoBehaviour
             else if (index == 1)
             {
                 rig.velocity = -v * ForceSize;
-                if (Vector3.Distance(Start_A, transform.localPosition) < 0.5f)
+                if (Vector3.Distance(Start_A, transform.localPosition) < 0.5f || Vector3.Dot(Start_A - transform.localPosition, rig.velocity) < 0)
                 {
                     index = 0;
                 }
@@ -120,7 +119,7 @@ public class ButtonConstanMove : MonoBehaviour
             if (index == 0)
             {
                 rig.velocity = v * ForceSize;
-                if (Vector3.Distance(End_B, transform.localPosition) < 0.5f)
+                if (Vector3.Distance(End_B, transform.localPosition) < 0.5f || Vector3.Dot(End_B - transform.localPosition, rig.velocity) < 0)
                 {
                     // A one-way move stops here.
                     rig.velocity = Vector3.zero;

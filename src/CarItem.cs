@@ -63,8 +63,7 @@ public class CarItem : MonoBehaviour
         if (rig.velocity.z <= 1f)
         {
             checkTime += Time.deltaTime;
-            // About two seconds of stalling restarts the level. checkTime is only reset in
-            // Restart, so the stall time adds up across the whole run.
+            // About two seconds of stalling in a row restarts the level.
             if (checkTime > 2f)
             {
                 GameRestart();
@@ -74,6 +73,10 @@ public class CarItem : MonoBehaviour
                     GameDataSender.SendEventMsg(DataSenderConfig.level_die_ + controll.currentId.ToString());
                 }
             }
+        }
+        else
+        {
+            checkTime = 0;
         }
     }
 

@@ -270,10 +270,8 @@ public class DrawLineMode : BaseGameMode
 
                     }
                 }
+                lastPos = curPos;
             }
-
-
-            lastPos = curPos;
         }
         else if (Input.GetMouseButtonUp(0) && !carMoving)
         {

@@ -31,8 +31,10 @@ public class RollingStoneItem : TriggerItem
         if (rig == null)
         {
             rig = GetComponent<Rigidbody>();
-            // Throws if the object has no Rigidbody.
-            isk = rig.isKinematic;
+            if (rig)
+            {
+                isk = rig.isKinematic;
+            }
         }
     }
 }

@@ -8,7 +8,7 @@ public class UINotify : UIBase
     public Text NotifyText;
     public RectTransform rectMove;
     public RectTransform bg;
-    private int bgWidth = Screen.width - 30;
+    private int bgWidth { get { return Screen.width - 30; } }
 
     public void OnOpen(string text)
     {

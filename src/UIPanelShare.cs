@@ -13,6 +13,7 @@ public class UIPanelShare : UIBase
     public GameObject WatchAdHp;
     public Text WatchAdGetHpNums;
     public GameObject NextBtn;
+    private Texture2D shotTex;
 
     public override void OnShow()
     {
@@ -81,6 +82,8 @@ public class UIPanelShare : UIBase
         tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         tex.Apply();
 
+        Destroy(shotTex);
+        shotTex = tex;
         rawImageShare.texture = tex;
     }
 

@@ -665,11 +665,6 @@ namespace UnityEngine
         }
     }
 
-    public struct Touch
-    {
-        public Vector2 position { get; set; }
-    }
-
     // Fed by EngineHost.Press/Move/Release; the down and up flags last until the end of the next frame.
     public static class Input
     {
@@ -681,7 +676,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static Touch GetTouch(int index) => new Touch { position = mousePosition };
     }
 
     public static class Screen

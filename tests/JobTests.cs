@@ -33,6 +33,10 @@ public class JobTests
         Assert.True(DrawLineMode.Instance.carMoving);
         EngineHost.Run(0.2f);
         Assert.Equal(1800, Game.Car.wheelForward.motorTorque);
+
+        Game.Boot();
+        Game.Swipe(200, 900, 240, 900, null);
+        Assert.True(Game.Find("Line").transform.childCount > 5);
     }
 
     [Fact]

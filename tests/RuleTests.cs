@@ -44,9 +44,14 @@ public class RuleTests
     {
         Game.Boot();
         Game.Draw();
-        EngineHost.Run(0.2f);
+        Rigidbody car = Game.Car.GetComponent<Rigidbody>();
+        EngineHost.Run(1.5f);
         Game.Touch("Car", "SpeedPad");
-        EngineHost.Run(5f);
+        EngineHost.Run(0.7f);
+        car.velocity = Vector3.zero;
+        EngineHost.Run(1f);
+        car.velocity = Vector3.forward * 5;
+        EngineHost.Run(2f);
         Assert.True(DrawLineMode.Instance.carMoving);
         EngineHost.Run(1f);
         Assert.False(DrawLineMode.Instance.carMoving);
@@ -95,7 +100,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void OneWayMoverStopsAtItsEndAndWaitsForItsButtonAfterRestart()
+    public void MoverStopsOrTurnsAtItsEndAndWaitsForItsButtonAfterRestart()
     {
         Game.Boot();
         Rigidbody lift = Game.Get<Rigidbody>("Lift");
@@ -110,6 +115,13 @@ public class RuleTests
         DrawLineMode.Instance.Restart();
         EngineHost.Run(1f);
         Assert.Equal(start, lift.transform.position);
+
+        ButtonConstanMove mover = lift.GetComponent<ButtonConstanMove>();
+        mover.IsLoop = true;
+        mover.ForceSize = 200;
+        Game.Touch("Car", "LiftButton");
+        EngineHost.Run(1f);
+        Assert.InRange(lift.transform.position.y, -6f, 6f);
     }
 
     [Fact]
