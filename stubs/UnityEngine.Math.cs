@@ -48,7 +48,7 @@ namespace UnityEngine
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 right => new Vector3(1, 0, 0);
 
-        public float sqrMagnitude => x * x + y * y + z * z;
+        public float sqrMagnitude => Dot(this, this);
         public float magnitude => (float)Math.Sqrt(sqrMagnitude);
 
         public Vector3 normalized

@@ -424,7 +424,7 @@ namespace UnityEngine
         {
             Vector3 c = transform.position - ray.origin, d = ray.direction, s = transform.localScale;
             float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            float along = c.x * d.x + c.y * d.y + c.z * d.z, gap = r * r - (c.sqrMagnitude - along * along);
+            float along = Vector3.Dot(c, d), gap = r * r - (c.sqrMagnitude - along * along);
             float half = gap < 0f ? -1f : (float)Math.Sqrt(gap);
             return half < 0f || along + half < 0f ? float.PositiveInfinity : Math.Max(0f, along - half);
         }
