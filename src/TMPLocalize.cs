@@ -26,7 +26,6 @@ public class TMPLocalize : Localize
         }
 
         text.text = string.Format(localizeVale, values);
-        bool _isTemp = this.values.Length > 0;
         base.OnLocalize();
     }
 

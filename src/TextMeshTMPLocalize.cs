@@ -27,7 +27,6 @@ public class TextMeshTMPLocalize : Localize
         }
 
         text.text = string.Format(localizeVale, values);
-        bool _isTemp = this.values.Length > 0;
         base.OnLocalize();
     }
 
