@@ -35,7 +35,7 @@ public class UINotify : UIBase
         for (int i = 0; i < str.Length; i++)
         {
             char c = str[i];
-            if ((c >= 97 && c <= 122) || ((c >= 48 && c <= 57)))//小小的数字和字母
+            if ((c >= 'a' && c <= 'z') || (c >= '0' && c <= '9'))//小小的数字和字母
             {
                 bgWidth += 0.5f;
             }

@@ -81,7 +81,7 @@ public class UIPanelCheat : UIBase
         curIndex++;
         DragCount = 0;
         ClickCount = 0;
-        if (curIndex == 3)
+        if (curIndex == checkIndex.Length)
         {
             ShowCheat();
             ResetCheat();
