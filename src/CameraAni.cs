@@ -10,7 +10,7 @@ public class CameraAni : MonoBehaviour
 
     public void PlayAni(float delay=1)
     {
-        cam = this.GetComponent<CinemachineVirtualCamera>();
+        cam = GetComponent<CinemachineVirtualCamera>();
         cam.m_Lens.FieldOfView = startField;
         Invoke("DelayAni",delay);
     }

@@ -109,7 +109,7 @@ public class CarItem : MonoBehaviour
     protected void OnStopCarTure()
     {
         rig.isKinematic = true;
-        transform.DOLocalRotate(Vector3.zero, 1); ;
+        transform.DOLocalRotate(Vector3.zero, 1);
     }
 
     /// <summary>

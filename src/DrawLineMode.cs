@@ -222,7 +222,6 @@ public class DrawLineMode : BaseGameMode
             }
 
             drawItem.OnMove(cubePos);
-            curPos = cubePos;
             // Uses the sphere's real position rounded to 0.01, not the finger, so the line follows
             // where physics let the pen go.
             curPos = drawItem.GetPos();

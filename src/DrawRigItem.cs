@@ -58,7 +58,6 @@ public class DrawRigItem : MonoBehaviour
         {
             rig.isKinematic = false;
         }
-        GetPos();
         targetPos = target;
     }
 

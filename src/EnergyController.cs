@@ -221,8 +221,7 @@ public class EnergyController : IController
         }
         else
         {
-            var add = (int)t ;
-            AddEnergy(add);
+            AddEnergy((int)t);
         }
     }
 
@@ -239,8 +238,7 @@ public class EnergyController : IController
         {
             IsEnergyLimitless = true;
             // Time left = 24 h minus time passed; for example 3 h after grant leaves 75600 s.
-            limitTime = Utils.GetTimeSpan2(playerData.lastLimitlessEnergyTime).TotalSeconds;
-            limitTime = 86400 - limitTime;
+            limitTime = 86400 - Utils.GetTimeSpan2(playerData.lastLimitlessEnergyTime).TotalSeconds;
         }
         else
         {

@@ -27,7 +27,7 @@ public class UIPanelLoading : UIBase
     {
         get
         {
-            return this.percent * 1f / 100f;
+            return percent / 100f;
         }
     }
 

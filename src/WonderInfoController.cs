@@ -140,7 +140,7 @@ public class WonderInfoController : MonoBehaviour, IPointerClickHandler, IPointe
     //屏幕点击位置
     private Vector2 GetInputPos()
     {
-        return (new Vector2(Input.mousePosition.x, Input.mousePosition.y));
+        return new Vector2(Input.mousePosition.x, Input.mousePosition.y);
     }
 
 
