@@ -69,8 +69,8 @@ public class CarItem : MonoBehaviour
                 GameRestart();
                 if (GameManager.Instance != null)
                 {
-                    var controll= GameManager.Instance.GetController(ControllerType.GameLevel) as GameLevelController;
-                    GameDataSender.SendEventMsg(DataSenderConfig.level_die_ + controll.currentId.ToString());
+                    var levelController = GameManager.Instance.GetController(ControllerType.GameLevel) as GameLevelController;
+                    GameDataSender.SendEventMsg(DataSenderConfig.level_die_ + levelController.currentId.ToString());
                 }
             }
         }
@@ -210,8 +210,8 @@ public class CarItem : MonoBehaviour
         if (GameManager.Instance != null)
         {
             
-            var controll = GameManager.Instance.GetController(ControllerType.GameLevel) as GameLevelController;
-            GameDataSender.SendEventMsg(DataSenderConfig.level_die_ + controll.currentId.ToString());
+            var levelController = GameManager.Instance.GetController(ControllerType.GameLevel) as GameLevelController;
+            GameDataSender.SendEventMsg(DataSenderConfig.level_die_ + levelController.currentId.ToString());
         }
 
         // 0.7 s gives the explosion time to play before the level resets.

@@ -244,22 +244,22 @@ public class DrawLineMode : BaseGameMode
                         Vector3 end = pointList[pointList.Count - 1];
 
                         //创建线段的碰撞体
-                        GameObject timeObj = new GameObject("LinePoint");
-                        timeObj.transform.parent = currentLine.transform;
-                        timeObj.transform.position = (start + end) / 2;
+                        GameObject pointObj = new GameObject("LinePoint");
+                        pointObj.transform.parent = currentLine.transform;
+                        pointObj.transform.position = (start + end) / 2;
                         // Flips the facing when the segment goes back in z, so the box always
                         // faces +z; the box length is the same either way.
                         if (end.z < start.z)
                         {
-                            timeObj.transform.forward = (end - start).normalized * -1;
+                            pointObj.transform.forward = (end - start).normalized * -1;
                         }
                         else
                         {
-                            timeObj.transform.forward = (end - start).normalized;
+                            pointObj.transform.forward = (end - start).normalized;
                         }
-                        BoxCollider collider = timeObj.AddComponent<BoxCollider>();
+                        BoxCollider collider = pointObj.AddComponent<BoxCollider>();
                         // Zeroing local yaw keeps every box square to the drawing plane.
-                        timeObj.transform.localEulerAngles = new Vector3(timeObj.transform.localEulerAngles.x, 0, timeObj.transform.localEulerAngles.z);
+                        pointObj.transform.localEulerAngles = new Vector3(pointObj.transform.localEulerAngles.x, 0, pointObj.transform.localEulerAngles.z);
                         // The box is 2 wide so the car's wheels land on it, 0.1 thick, and as long
                         // as the segment.
                         collider.size = new Vector3(2f, 0.1f, (end - start).magnitude);

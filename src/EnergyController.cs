@@ -211,7 +211,7 @@ public class EnergyController : IController
         {
             return;
         }
-        double t = Utils.GetTimeSpan2(playerData.lastEnergyTime).TotalMinutes;
+        double t = Utils.GetTimeSpan(playerData.lastEnergyTime).TotalMinutes;
  
         // 20 or more minutes away fills energy; otherwise it is one per whole minute, so 7.9
         // minutes gives 7.
@@ -234,11 +234,11 @@ public class EnergyController : IController
         {
             return;
         }
-        if (Utils.GetTimeSpan2(playerData.lastLimitlessEnergyTime).TotalHours < 24)
+        if (Utils.GetTimeSpan(playerData.lastLimitlessEnergyTime).TotalHours < 24)
         {
             IsEnergyLimitless = true;
             // Time left = 24 h minus time passed; for example 3 h after grant leaves 75600 s.
-            limitTime = 86400 - Utils.GetTimeSpan2(playerData.lastLimitlessEnergyTime).TotalSeconds;
+            limitTime = 86400 - Utils.GetTimeSpan(playerData.lastLimitlessEnergyTime).TotalSeconds;
         }
         else
         {

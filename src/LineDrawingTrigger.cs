@@ -9,8 +9,8 @@ public class LineDrawingTrigger : TriggerItem
     /// Default to true and are replaced only when the matching IsAlter flag is set and the
     /// component is found.
     /// </summary>
-    bool orgKic = true;
-    bool orgcoll = true;
+    bool orgKinematic = true;
+    bool orgIsTrigger = true;
     protected Vector3 orgAngle;
     protected Vector3 orgPos;
     [Header("【Tips:是否需要画完线修改刚体状态】")]
@@ -46,7 +46,7 @@ public class LineDrawingTrigger : TriggerItem
             }
             if (rig != null)
             {
-                orgKic = rig.isKinematic;
+                orgKinematic = rig.isKinematic;
                 orgAngle = rig.transform.eulerAngles;
                 orgPos = rig.transform.position;
             }
@@ -63,7 +63,7 @@ public class LineDrawingTrigger : TriggerItem
             }
             if (coll != null)
             {
-                orgcoll = coll.isTrigger;
+                orgIsTrigger = coll.isTrigger;
             }
         }
 
@@ -99,13 +99,13 @@ public class LineDrawingTrigger : TriggerItem
         IsStart = false;
         if (IsAlterRig && rig != null)
         {
-            rig.isKinematic = orgKic;
+            rig.isKinematic = orgKinematic;
             rig.transform.eulerAngles = orgAngle;
             rig.transform.position = orgPos;
         }
         if (IsAlterColl && coll != null)
         {
-            coll.isTrigger = orgcoll;
+            coll.isTrigger = orgIsTrigger;
         }
     }
 

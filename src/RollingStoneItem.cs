@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class RollingStoneItem : TriggerItem
 {
-    bool isk = true;
+    bool orgKinematic = true;
     protected Vector3 orgAngle;
     protected Vector3 orgPos;
 
@@ -18,9 +18,9 @@ public class RollingStoneItem : TriggerItem
         transform.position = orgPos;
         if (rig)
         {
-            // Restores the kinematic state read at start; with no Rigidbody isk stays true and is
-            // never used.
-            rig.isKinematic = isk  ;
+            // Restores the kinematic state read at start; with no Rigidbody orgKinematic stays true
+            // and is never used.
+            rig.isKinematic = orgKinematic;
         }
     }
     protected override void OnStart()
@@ -33,7 +33,7 @@ public class RollingStoneItem : TriggerItem
             rig = GetComponent<Rigidbody>();
             if (rig)
             {
-                isk = rig.isKinematic;
+                orgKinematic = rig.isKinematic;
             }
         }
     }

@@ -31,21 +31,21 @@ public class UINotify : UIBase
     /// </summary>
     private int GetbgWidth(string str)
     {
-        float bgWidth = 0;
+        float charWidth = 0;
         for (int i = 0; i < str.Length; i++)
         {
             char c = str[i];
             if ((c >= 'a' && c <= 'z') || (c >= '0' && c <= '9'))//小小的数字和字母
             {
-                bgWidth += 0.5f;
+                charWidth += 0.5f;
             }
             else
             {
-                bgWidth += 1f;
+                charWidth += 1f;
             }
         }
 
-        return (Mathf.CeilToInt(bgWidth)) * 40;
+        return Mathf.CeilToInt(charWidth) * 40;
     }
 
     public override void Hide()

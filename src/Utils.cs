@@ -7,7 +7,7 @@ public class Utils
         return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
     }
 
-    public static TimeSpan GetTimeSpan2(long stamp)
+    public static TimeSpan GetTimeSpan(long stamp)
     {
         return DateTimeOffset.UtcNow - DateTimeOffset.FromUnixTimeSeconds(stamp);
     }

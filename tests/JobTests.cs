@@ -222,7 +222,7 @@ public class JobTests
         EngineHost.Pause(true);
         Game.Boot(false);
         Assert.Equal(16, Game.Player.curEnergy);
-        Assert.True(Utils.GetTimeSpan2(Game.Player.lastEnergyTime).TotalMinutes < 1);
+        Assert.True(Utils.GetTimeSpan(Game.Player.lastEnergyTime).TotalMinutes < 1);
     }
 
     [Fact]
