@@ -42,9 +42,9 @@ public class ConstanMove : MonoBehaviour
     public Rigidbody rig;
     private void Start()
     {
-        InIt();
+        Init();
     }
-    private void InIt()
+    private void Init()
     {
         trapItem = GetComponent<TrapItem>();
         if (trapItem)
